@@ -70,7 +70,7 @@ internal sealed class LocalServerHost : IDisposable
             WindowStyle = ProcessWindowStyle.Hidden,
             WorkingDirectory = root,
         };
-        psi.ArgumentList.Add(server);
+        psi.Arguments = "\"" + server + "\"";
         // The server gets its port and loopback binding through environment variables, not
         // arguments.
         psi.Environment["PORT"] = cfg.LocalPort.ToString();
@@ -110,8 +110,7 @@ internal sealed class LocalServerHost : IDisposable
     }
 
     /// <summary>
-    /// Kills the whole tree so that children of the Python process do not outlive the shell. It
-    /// waits up to 5 s.
+    /// Kills the Python process (net48 cannot kill a whole process tree) and waits up to 5 s.
     /// </summary>
     public void Dispose()
     {
@@ -119,7 +118,7 @@ internal sealed class LocalServerHost : IDisposable
         {
             if (_process is { HasExited: false })
             {
-                _process.Kill(entireProcessTree: true);
+                _process.Kill();
                 _process.WaitForExit(5000);
             }
         }

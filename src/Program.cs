@@ -11,7 +11,6 @@ internal static class Program
     {
         ApplicationConfiguration.Initialize();
         // Repeats the settings already applied by ApplicationConfiguration.Initialize.
-        Application.SetHighDpiMode(HighDpiMode.PerMonitorV2);
         Application.EnableVisualStyles();
         Application.SetCompatibleTextRenderingDefault(false);
         AppPaths.Ensure();

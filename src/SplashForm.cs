@@ -123,7 +123,7 @@ internal sealed class SplashForm : Form
     private static float EaseOut(float t)
     {
         // Clamped so that times past the end hold at 1 instead of turning back down.
-        t = Math.Clamp(t, 0, 1);
+        t = Math.Min(Math.Max(t, 0), 1);
         return 1 - ((1 - t) * (1 - t));
     }
 

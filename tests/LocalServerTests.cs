@@ -24,18 +24,26 @@ public class LocalServerTests : AppDataTest
         // The window's async start resumes through the WinForms message loop, pumped here.
         SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
         var form = new MainForm();
-        form.Show();
-        var view = ViewOf(form);
-        var waited = Stopwatch.StartNew();
-        while (view.Text.Length == 0 && waited.Elapsed < TimeSpan.FromSeconds(30))
+        try
         {
-            Application.DoEvents();
-            Thread.Sleep(50);
+            form.Show();
+            var view = ViewOf(form);
+            var waited = Stopwatch.StartNew();
+            while (view.Text.Length == 0 && waited.Elapsed < TimeSpan.FromSeconds(30))
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+
+            Assert.Equal(origin + "/", view.Text);
+            Assert.Contains("local server pid=", LogText);
+        }
+        finally
+        {
+            // Closing is the step under test, and on a failed assertion it still stops the server.
+            form.Close();
         }
 
-        Assert.Equal(origin + "/", view.Text);
-        Assert.Contains("local server pid=", LogText);
-        form.Close();
         // Nothing pumps the window's messages any more, so the last probe resumes off its thread.
         SynchronizationContext.SetSynchronizationContext(null);
         Assert.False(await LocalServerHost.WaitHealthyAsync(origin, TimeSpan.FromSeconds(1)));

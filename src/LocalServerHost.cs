@@ -125,5 +125,9 @@ internal sealed class LocalServerHost : IDisposable
         catch
         {
         }
+
+        // Releases the process handle as well, so each restart from Settings does not keep one.
+        _process?.Dispose();
+        _process = null;
     }
 }

@@ -88,7 +88,7 @@ internal sealed class LocalServerHost : IDisposable
     public static async Task<bool> WaitHealthyAsync(string origin, TimeSpan timeout)
     {
         using var http = new HttpClient { Timeout = TimeSpan.FromSeconds(2) };
-        var sw = System.Diagnostics.Stopwatch.StartNew();
+        var sw = Stopwatch.StartNew();
         while (sw.Elapsed < timeout)
         {
             try

@@ -47,7 +47,7 @@ internal sealed class SettingsForm : Form
         _port.Maximum = 65000;
         // Clamped because setting Value outside Minimum..Maximum throws. An out-of-range stored
         // port is changed on the next save.
-        _port.Value = Math.Min(Math.Max(cfg.LocalPort, 1025), 65000);
+        _port.Value = Math.Min(Math.Max(cfg.LocalPort, _port.Minimum), _port.Maximum);
 
         var save = new Button { Text = "ذخیره", DialogResult = DialogResult.OK, Left = 280, Top = 200, Width = 90 };
         var cancel = new Button { Text = "انصراف", DialogResult = DialogResult.Cancel, Left = 384, Top = 200, Width = 90 };

@@ -25,7 +25,7 @@ internal sealed class SettingsForm : Form
         RightToLeftLayout = true;
         Font = new Font("Segoe UI", 10F);
 
-        var l1 = new Label { Text = "حالت اتصال", AutoSize = true, Left = 24, Top = 24 };
+        var modeLabel = new Label { Text = "حالت اتصال", AutoSize = true, Left = 24, Top = 24 };
         _mode.DropDownStyle = ComboBoxStyle.DropDownList;
         _mode.Items.AddRange(new object[] { "cloud — کارنو‌پلاس ابری", "local — سرور همین رایانه" });
         _mode.Left = 24;
@@ -34,13 +34,13 @@ internal sealed class SettingsForm : Form
         // Any Mode other than "local", including unknown values, shows as cloud.
         _mode.SelectedIndex = string.Equals(cfg.Mode, "local", StringComparison.OrdinalIgnoreCase) ? 1 : 0;
 
-        var l2 = new Label { Text = "نشانی ابری", AutoSize = true, Left = 24, Top = 92 };
+        var urlLabel = new Label { Text = "نشانی ابری", AutoSize = true, Left = 24, Top = 92 };
         _url.Left = 24;
         _url.Top = 116;
         _url.Width = 450;
         _url.Text = cfg.CloudUrl;
 
-        var l3 = new Label { Text = "پورت سرور محلی", AutoSize = true, Left = 24, Top = 156 };
+        var portLabel = new Label { Text = "پورت سرور محلی", AutoSize = true, Left = 24, Top = 156 };
         _port.Left = 200;
         _port.Top = 152;
         _port.Minimum = 1025;
@@ -63,7 +63,7 @@ internal sealed class SettingsForm : Form
             _cfg.Save();
         };
 
-        Controls.AddRange(new Control[] { l1, _mode, l2, _url, l3, _port, save, cancel });
+        Controls.AddRange(new Control[] { modeLabel, _mode, urlLabel, _url, portLabel, _port, save, cancel });
         AcceptButton = save;
         CancelButton = cancel;
     }
